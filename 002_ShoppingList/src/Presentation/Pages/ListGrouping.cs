@@ -1,0 +1,58 @@
+using ShoppingList.Utils;
+
+namespace ShoppingList.Presentation.Pages
+{
+    public struct ListGrouping : System.IEquatable<ListGrouping>, System.IComparable<ListGrouping>
+    {
+        public string Name { get; }
+        public bool IsOneOff { get; }
+
+        public ListGrouping(string name, bool isOneOff)
+        {
+            // Name is dropped for one-off groupings so all of them are equal and hash alike
+            // whatever name is passed.
+            Name = isOneOff ? null : name;
+            IsOneOff = isOneOff;
+        }
+
+        public bool Equals(ListGrouping other)
+        {
+            return CompareTo(other) == 0;
+        }
+
+        public override bool Equals(object obj)
+        {
+            // A null or non-ListGrouping object falls back to a default grouping, but the type
+            // check below still makes the result false.
+            var grouping = obj as ListGrouping? ?? new ListGrouping();
+
+            return obj is ListGrouping && Equals(grouping);
+        }
+
+        public static bool operator ==(ListGrouping left, ListGrouping right)
+        {
+            return left.Equals(right);
+        }
+
+        public static bool operator !=(ListGrouping left, ListGrouping right)
+        {
+            return !left.Equals(right);
+        }
+
+        public override int GetHashCode()
+        {
+            // Hashing uses the name's own case-sensitive hash while equality ignores case.
+            return IsOneOff ? IsOneOff.GetHashCode() : (Name?.GetHashCode() ?? 0);
+        }
+
+        public int CompareTo(ListGrouping other)
+        {
+            // One-off groupings sort ahead of every named category.
+            if (IsOneOff != other.IsOneOff)
+                return IsOneOff ? -1 : 1;
+            // Names compare with natural ordering, ignoring case, so equality is case-insensitive
+            // too.
+            return NaturalSortComparer.CurrentCultureIgnoreCase.Compare(Name, other.Name);
+        }
+    }
+}
