@@ -19,7 +19,7 @@ namespace ShoppingList
         private readonly ShoppingItemSynchronizer synchronizer;
         private bool isAwake;
 
-        public App()
+        public App(string serverAddress = "https://shoppinglist.example/ws")
         {
             InitializeComponent();
 
@@ -39,7 +39,7 @@ namespace ShoppingList
             // Items are loaded before the synchronizer is created and loaded, so it starts from
             // the persisted list.
             shoppingItemManager.Load();
-            commsClient = new CommsClient("https://shoppinglist.example/ws");
+            commsClient = new CommsClient(serverAddress);
             synchronizer = new ShoppingItemSynchronizer("test", shoppingItemManager, commsClient, repository);
             synchronizer.Load();
 

@@ -146,7 +146,7 @@ namespace ShoppingList.Presentation.Pages
 		{
 			// Edits are applied before deletions.
 			foreach (var edited in e.EditedItems)
-				ShoppingItemEdited(edited.oldShoppingItem, edited.newShoppingItem);
+				ShoppingItemEdited(edited.OldItem, edited.NewItem);
 
 			foreach (var deletedItem in e.DeletedItems)
 				DeleteShoppingItem(deletedItem);
