@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
+using ShoppingList.Contracts;
+using Xunit;
+
+namespace ShoppingList.Tests
+{
+    /// <summary>
+    /// The app against the household server of stubs/, started here on a free port.
+    /// </summary>
+    public class SyncTests : IAsyncLifetime
+    {
+        private static readonly Guid Milk = new Guid("00000000-0000-0000-0000-000000000001");
+        private static readonly Guid Bread = new Guid("00000000-0000-0000-0000-000000000002");
+        private static readonly Guid Eggs = new Guid("00000000-0000-0000-0000-000000000003");
+        private const string MilkData = "{'Version':1,'Items':[{'Id':'00000000-0000-0000-0000-000000000001','n':'Milk','f':true}]}";
+
+        private readonly int port = RunningApp.FreePort();
+        private WebApplication server;
+
+        private string Address => "ws://127.0.0.1:" + port + "/ws";
+
+        public Task InitializeAsync()
+        {
+            server = HouseholdServer.Program.Build(new[] { "--urls", "http://127.0.0.1:" + port, "--Logging:LogLevel:Default", "Warning" });
+            return server.StartAsync();
+        }
+
+        public Task DisposeAsync() => server.StopAsync(new CancellationTokenSource(100).Token);
+
+        private static JObject Updates() => JObject.Parse(RunningApp.ReadData("updates.json"));
+
+        [Fact]
+        public async Task OnConnectTheAppSendsItsListAndAppliesThePushOfWhatItHadNotSeen()
+        {
+            var other = await HouseholdClient.Connect(Address, new ShoppingItemMessage { Id = Bread, Name = "Bread", IsFavourite = true });
+            var nonce = (await other.NextPush()).Nonce;
+            await other.Send(Message.Create(new UpdatesMessage { UpdatedItems = new List<ShoppingItemMessage> { new ShoppingItemMessage { Id = Eggs, Name = "Eggs", IsFavourite = true } } }));
+            Assert.Equal(2, (await other.NextPush()).NewVersion);
+
+            var app = RunningApp.Start(MilkData, "{'Nonce':'" + nonce + "','LastVersion':1}", Address);
+
+            Assert.Equal("Milk", (await other.NextPush()).UpdatedItems.Single().Name);
+            RunningApp.Eventually(() => (int)Updates()["LastVersion"] == 3);
+            Assert.Equal(nonce, (Guid)Updates()["Nonce"]);
+            Assert.Equal(new[] { "(None): Eggs", "(None): Milk" }, RunningApp.Rows(RunningApp.List(app.KitchenView)));
+            Assert.Equal("Connected", RunningApp.ConnectivityLine(app.KitchenView));
+        }
+
+        [Fact]
+        public async Task ChangesTravelBetweenTheAppAndTheHouseholdWhileConnected()
+        {
+            var app = RunningApp.Start(MilkData, null, Address);
+            var other = await HouseholdClient.Connect(Address);
+            var nonce = (await other.NextPush()).Nonce;
+            Assert.Equal("Milk", (await other.NextPush()).UpdatedItems.Single().Name);
+
+            RunningApp.Tap(RunningApp.List(app.KitchenView), "Milk");
+            var chosen = (await other.NextPush()).UpdatedItems.Single();
+            Assert.Equal((Milk, (DateTime.Today - new DateTime(2000, 1, 1)).Days, "Milk"), (chosen.Id, chosen.ChosenOn, chosen.Name));
+
+            await other.Send(Message.Create(new UpdatesMessage
+            {
+                UpdatedItems = new List<ShoppingItemMessage> { new ShoppingItemMessage { Id = Bread, Name = "Bread", IsFavourite = true } },
+                DeletedItems = new List<Guid> { Milk },
+            }));
+            RunningApp.Eventually(() => RunningApp.Rows(RunningApp.List(app.KitchenView)).SequenceEqual(new[] { "(None): Bread" }));
+            RunningApp.Eventually(() => (int)Updates()["LastVersion"] == 3);
+            Assert.Equal(nonce, (Guid)Updates()["Nonce"]);
+            Assert.DoesNotContain("Milk", RunningApp.ReadData("data.json"));
+        }
+
+        [Fact]
+        public async Task TheFirstPushAfterConnectingClearsPurchasesFromEarlierDays()
+        {
+            var yesterday = (DateTime.Today.AddDays(-1) - new DateTime(2000, 1, 1)).Days;
+            var other = await HouseholdClient.Connect(Address, new ShoppingItemMessage { Id = Bread, Name = "Bread", PurchasedOn = yesterday, PurchasedQuantity = "2" });
+            await other.NextPush();
+
+            var app = RunningApp.Start(null, null, Address);
+
+            var cleared = (await other.NextPush()).UpdatedItems.Single();
+            Assert.Equal((Bread, 0, ""), (cleared.Id, cleared.PurchasedOn, cleared.PurchasedQuantity));
+            Assert.Empty(RunningApp.Rows(RunningApp.List(app.ShoppingView)));
+        }
+    }
+}
