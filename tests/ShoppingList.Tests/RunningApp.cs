@@ -63,6 +63,17 @@ namespace ShoppingList.Tests
         /// </summary>
         public static RunningApp Restart(string serverAddress = null) => new RunningApp(serverAddress);
 
+        /// <summary>
+        /// A data.json of the current version holding these items, each given a new Id.
+        /// </summary>
+        public static string Data(params string[] items) =>
+            "{'Version':1,'Items':[" + string.Join(",", items.Select(x => "{'Id':'" + Guid.NewGuid() + "'," + x + "}")) + "]}";
+
+        /// <summary>
+        /// A date as the app stores it: days since 2000-01-01, here counted from today.
+        /// </summary>
+        public static int Day(int fromToday) => (DateTime.Today.AddDays(fromToday) - new DateTime(2000, 1, 1)).Days;
+
         public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -75,9 +86,10 @@ namespace ShoppingList.Tests
         public static string ReadData(string filename) => File.ReadAllText(Path.Combine(DataFolder, filename));
 
         /// <summary>
-        /// What the person types at the next prompts and alerts, a line each.
+        /// What the person types at the next prompts and alerts, a line each; after them the input
+        /// has ended.
         /// </summary>
-        public void Answer(params string[] lines) => Console.SetIn(new StringReader(string.Join("\n", lines) + "\n"));
+        public void Answer(params string[] lines) => Console.SetIn(new StringReader(string.Concat(lines.Select(x => x + "\n"))));
 
         public static IEnumerable<T> Find<T>(Element root)
         {
