@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -22,6 +23,7 @@ namespace ShoppingList.Tests
 
         private readonly int port = RunningApp.FreePort();
         private WebApplication server;
+        private RunningApp app;
 
         private string Address => "ws://127.0.0.1:" + port + "/ws";
 
@@ -31,7 +33,18 @@ namespace ShoppingList.Tests
             return server.StartAsync();
         }
 
-        public Task DisposeAsync() => server.StopAsync(new CancellationTokenSource(100).Token);
+        /// <summary>
+        /// Waits, once the server is gone, until the app is disconnected: it then handles no more
+        /// messages, and leaves the data folder to the next test.
+        /// </summary>
+        public async Task DisposeAsync()
+        {
+            await server.StopAsync(new CancellationTokenSource(100).Token);
+            if (app != null)
+                RunningApp.Eventually(() => RunningApp.ConnectivityLine(app.KitchenView) == "Disconnected");
+        }
+
+        private RunningApp StartApp(string dataJson, string updatesJson) => app = RunningApp.Start(dataJson, updatesJson, Address);
 
         private static JObject Updates() => JObject.Parse(RunningApp.ReadData("updates.json"));
 
@@ -43,7 +56,7 @@ namespace ShoppingList.Tests
             await other.Send(Message.Create(new UpdatesMessage { UpdatedItems = new List<ShoppingItemMessage> { new ShoppingItemMessage { Id = Eggs, Name = "Eggs", IsFavourite = true } } }));
             Assert.Equal(2, (await other.NextPush()).NewVersion);
 
-            var app = RunningApp.Start(MilkData, "{'Nonce':'" + nonce + "','LastVersion':1}", Address);
+            StartApp(MilkData, "{'Nonce':'" + nonce + "','LastVersion':1}");
 
             Assert.Equal("Milk", (await other.NextPush()).UpdatedItems.Single().Name);
             RunningApp.Eventually(() => (int)Updates()["LastVersion"] == 3);
@@ -55,7 +68,7 @@ namespace ShoppingList.Tests
         [Fact]
         public async Task ChangesTravelBetweenTheAppAndTheHouseholdWhileConnected()
         {
-            var app = RunningApp.Start(MilkData, null, Address);
+            StartApp(MilkData, null);
             var other = await HouseholdClient.Connect(Address);
             var nonce = (await other.NextPush()).Nonce;
             Assert.Equal("Milk", (await other.NextPush()).UpdatedItems.Single().Name);
@@ -82,11 +95,42 @@ namespace ShoppingList.Tests
             var other = await HouseholdClient.Connect(Address, new ShoppingItemMessage { Id = Bread, Name = "Bread", PurchasedOn = yesterday, PurchasedQuantity = "2" });
             await other.NextPush();
 
-            var app = RunningApp.Start(null, null, Address);
+            StartApp(null, null);
 
             var cleared = (await other.NextPush()).UpdatedItems.Single();
             Assert.Equal((Bread, 0, ""), (cleared.Id, cleared.PurchasedOn, cleared.PurchasedQuantity));
             Assert.Empty(RunningApp.Rows(RunningApp.List(app.ShoppingView)));
+        }
+
+        [Fact]
+        public async Task ResumeClearsPurchasesFromEarlierDays()
+        {
+            StartApp(null, null);
+            var other = await HouseholdClient.Connect(Address);
+            await other.NextPush();
+            RunningApp.Eventually(() => File.Exists(Path.Combine(RunningApp.DataFolder, "updates.json")));
+
+            var purchased = new ShoppingItemMessage { Id = Bread, Name = "Bread", Aisle = "3", PurchasedOn = RunningApp.Day(-1) };
+            await other.Send(Message.Create(new UpdatesMessage { UpdatedItems = new List<ShoppingItemMessage> { purchased } }));
+            await other.NextPush();
+            RunningApp.Eventually(() => RunningApp.Rows(RunningApp.List(app.ShoppingView)).SequenceEqual(new[] { "3: Bread" }));
+
+            app.App.SendResume();
+
+            Assert.Empty(RunningApp.Rows(RunningApp.List(app.ShoppingView)));
+            Assert.Equal(0, (await other.NextPush()).UpdatedItems.Single().PurchasedOn);
+        }
+
+        [Fact]
+        public async Task TheConnectivityLineFollowsTheConnection()
+        {
+            StartApp(null, null);
+            RunningApp.Eventually(() => RunningApp.ConnectivityLine(app.ShoppingView) == "Connected");
+
+            await server.StopAsync(new CancellationTokenSource(100).Token);
+
+            RunningApp.Eventually(() => RunningApp.ConnectivityLine(app.ShoppingView) == "Disconnected");
+            Assert.Equal("Disconnected", RunningApp.ConnectivityLine(app.KitchenView));
         }
     }
 }
