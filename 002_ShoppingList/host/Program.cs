@@ -7,8 +7,9 @@ using Xamarin.Forms;
 namespace ShoppingList.Host
 {
     /// <summary>
-    /// Starts the app as a phone would, on the console stand-in for the platform:
-    /// dotnet run -- [--data FOLDER] [--server ADDRESS]. It runs until Ctrl+C, then sleeps.
+    /// Starts the app as a phone would, on the main thread of the console stand-in for the
+    /// platform: dotnet run -- [--data FOLDER] [--server ADDRESS]. It runs until Ctrl+C, then
+    /// sleeps.
     /// </summary>
     public static class Program
     {
@@ -24,7 +25,7 @@ namespace ShoppingList.Host
             };
             stopped.Wait();
 
-            app.SendSleep();
+            PhonePlatform.Platform.MainThread.Send(_ => app.SendSleep(), null);
         }
 
         public static App Start(string[] args)
@@ -42,13 +43,17 @@ namespace ShoppingList.Host
             }
             Directory.CreateDirectory(dataFolder);
 
-            PhonePlatform.Platform.Init();
-            DependencyService.RegisterSingleton<IFilesystemProvider>(new DataFolderFilesystemProvider(dataFolder));
+            App app = null;
+            PhonePlatform.Platform.MainThread.Send(_ =>
+            {
+                PhonePlatform.Platform.Init();
+                DependencyService.RegisterSingleton<IFilesystemProvider>(new DataFolderFilesystemProvider(dataFolder));
 
-            var app = serverAddress == null ? new App() : new App(serverAddress);
-            Application.Current = app;
-            PhonePlatform.Platform.Show(app);
-            app.SendStart();
+                app = serverAddress == null ? new App() : new App(serverAddress);
+                Application.Current = app;
+                PhonePlatform.Platform.Show(app);
+                app.SendStart();
+            }, null);
             return app;
         }
     }

@@ -12,14 +12,14 @@ using Xamarin.Forms.Internals;
 namespace PhonePlatform
 {
     /// <summary>
-    /// Plain stand-in for a phone platform's services. There is no UI thread, so main-thread
-    /// calls run at once on the caller's thread; timers run on the thread pool.
+    /// Plain stand-in for a phone platform's services: main-thread calls go to the platform's
+    /// MainThread, and timers tick there too.
     /// </summary>
     public class PlatformServices : IPlatformServices
     {
         private static readonly HttpClient httpClient = new HttpClient();
 
-        public bool IsInvokeRequired => false;
+        public bool IsInvokeRequired => !Platform.MainThread.IsCurrent;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
 
@@ -27,7 +27,7 @@ namespace PhonePlatform
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            Platform.MainThread.Post(_ => action(), null);
         }
 
         public Ticker CreateTicker()
@@ -98,11 +98,11 @@ namespace PhonePlatform
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            timer = new Timer(_ => BeginInvokeOnMainThread(() =>
             {
                 if (!callback())
                     timer.Dispose();
-            }, null, interval, interval);
+            }), null, interval, interval);
         }
 
         public void QuitApplication()

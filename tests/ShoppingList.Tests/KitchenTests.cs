@@ -15,14 +15,14 @@ namespace ShoppingList.Tests
 
         private static TableSection EditFields(Page page) => ((TableView)((StackLayout)((EditItemView)page).Content).Children[0]).Root[0];
 
-        private static void Type(Page page, int field, string text)
+        private static void Type(Page page, int field, string text) => OnMain(() =>
         {
             var cell = EditFields(page)[field];
             if (cell is EntryCell entry)
                 entry.Text = text;
             else
                 ((AutoCompleteView)((StackLayout)((ViewCell)cell).View).Children[1]).Text = text;
-        }
+        });
 
         [Fact]
         public void ItemsGroupByCategoryAndTheStarShowsEveryItem()
@@ -33,7 +33,7 @@ namespace ShoppingList.Tests
             Assert.Equal(new[] { "Bakery: Bread", "Dairy: Milk" }, KitchenRows(app));
             Assert.Equal("★", star.Text);
 
-            ((TapGestureRecognizer)star.GestureRecognizers[0]).SendTapped(star);
+            OnMain(() => ((TapGestureRecognizer)star.GestureRecognizers[0]).SendTapped(star));
 
             Assert.Equal(new[] { "(None): Tea", "Bakery: Bread", "Dairy: Cheese", "Dairy: Milk" }, KitchenRows(app));
             Assert.Equal("☆", star.Text);
@@ -45,13 +45,13 @@ namespace ShoppingList.Tests
             var app = Start(Data("'n':'Green Peas'", "'n':'Chickpea'", "'n':'Pears'", "'n':'Milk','f':true"));
             var search = Find<SearchBar>(app.KitchenView).Single();
 
-            search.Text = "pea";
+            OnMain(() => search.Text = "pea");
             Assert.Equal(new[] { "(None): Green Peas", "(None): Pears" }, KitchenRows(app));
 
-            search.Text = "peas";
+            OnMain(() => search.Text = "peas");
             Assert.Equal(new[] { "(None): Green Peas" }, KitchenRows(app));
 
-            search.Text = "";
+            OnMain(() => search.Text = "");
             Assert.Equal(new[] { "(None): Milk" }, KitchenRows(app));
         }
 
@@ -59,7 +59,7 @@ namespace ShoppingList.Tests
         public async Task NewOpensTheEditPageNamedFromTheSearchAndGoingBackSavesIt()
         {
             var app = Start(Data("'n':'Milk','c':'Dairy','a':'10','f':true", "'n':'Cheese','c':'Dairy','a':'9'"));
-            Find<SearchBar>(app.KitchenView).Single().Text = "Tea";
+            OnMain(() => Find<SearchBar>(app.KitchenView).Single().Text = "Tea");
 
             Toolbar(app.KitchenView, "New");
             var edit = (EditItemViewModel)app.KitchenTab.CurrentPage.BindingContext;
@@ -67,15 +67,15 @@ namespace ShoppingList.Tests
             Assert.Equal(new[] { "Dairy" }, edit.Categories);
             Assert.Equal(new[] { "9", "10" }, edit.Aisles);
             Type(app.KitchenTab.CurrentPage, 1, "Drinks");
-            await app.KitchenTab.PopAsync();
+            await OnMain(() => app.KitchenTab.PopAsync());
 
             Assert.Equal(new[] { "Drinks: Tea" }, KitchenRows(app));
             Assert.Contains("\"n\":\"Tea\",\"c\":\"Drinks\"", ReadData("data.json"));
 
-            Find<SearchBar>(app.KitchenView).Single().Text = "";
+            OnMain(() => Find<SearchBar>(app.KitchenView).Single().Text = "");
             Toolbar(app.KitchenView, "New");
             Type(app.KitchenTab.CurrentPage, 0, " ");
-            await app.KitchenTab.PopAsync();
+            await OnMain(() => app.KitchenTab.PopAsync());
 
             Assert.Equal(3, JObject.Parse(ReadData("data.json"))["Items"].Count());
         }
@@ -103,7 +103,7 @@ namespace ShoppingList.Tests
 
             ContextAction(List(app.KitchenView), "Milk", "Edit");
             Type(app.KitchenTab.CurrentPage, 0, "Whole Milk");
-            await app.KitchenTab.PopAsync();
+            await OnMain(() => app.KitchenTab.PopAsync());
 
             app.Answer("AA Batteries");
             ContextAction(List(app.KitchenView), "Batteries", "Edit");

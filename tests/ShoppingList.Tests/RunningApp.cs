@@ -17,7 +17,8 @@ namespace ShoppingList.Tests
     /// <summary>
     /// The app as the host's own start runs it. All starts share one data folder, emptied first,
     /// because the app resolves its file store once a process; the console stand-ins read the
-    /// answers given to Answer and write what they show to Shown.
+    /// answers given to Answer and write what they show to Shown. What a person does and sees
+    /// happens on the platform's main thread, as on a phone.
     /// </summary>
     public sealed class RunningApp
     {
@@ -91,6 +92,15 @@ namespace ShoppingList.Tests
         /// </summary>
         public void Answer(params string[] lines) => Console.SetIn(new StringReader(string.Concat(lines.Select(x => x + "\n"))));
 
+        public static void OnMain(Action action) => PhonePlatform.Platform.MainThread.Send(_ => action(), null);
+
+        public static T OnMain<T>(Func<T> function)
+        {
+            var result = default(T);
+            OnMain(() => { result = function(); });
+            return result;
+        }
+
         public static IEnumerable<T> Find<T>(Element root)
         {
             foreach (var child in ((IElementController)root).LogicalChildren)
@@ -103,13 +113,13 @@ namespace ShoppingList.Tests
         }
 
         public static string ConnectivityLine(Page page) =>
-            Find<Label>(Find<ConnectivityStateView>(page).Single()).Single().Text;
+            OnMain(() => Find<Label>(Find<ConnectivityStateView>(page).Single()).Single().Text);
 
         /// <summary>
         /// The list's rows as they show, "group: item" each.
         /// </summary>
         public static string[] Rows(ListView list) =>
-            ((IEnumerable<ListCategoryViewModel>)list.ItemsSource).SelectMany(g => g.Select(i => g.DisplayName + ": " + i.NameWithQuantity)).ToArray();
+            OnMain(() => ((IEnumerable<ListCategoryViewModel>)list.ItemsSource).SelectMany(g => g.Select(i => g.DisplayName + ": " + i.NameWithQuantity)).ToArray());
 
         public static ListView List(Page page) => Find<ListView>(page).Single();
 
@@ -118,8 +128,11 @@ namespace ShoppingList.Tests
         /// </summary>
         public static void Tap(ListView list, string name)
         {
-            var (group, index) = Locate(list, name);
-            list.NotifyRowTapped(group, index, null);
+            OnMain(() =>
+            {
+                var (group, index) = Locate(list, name);
+                list.NotifyRowTapped(group, index, null);
+            });
         }
 
         /// <summary>
@@ -127,12 +140,15 @@ namespace ShoppingList.Tests
         /// </summary>
         public static void ContextAction(ListView list, string name, string action)
         {
-            var (group, index) = Locate(list, name);
-            var cell = ((ITemplatedItemsList<Cell>)list.TemplatedItems).GetGroup(group)[index];
-            ((IMenuItemController)cell.ContextActions.Single(x => x.Text == action)).Activate();
+            OnMain(() =>
+            {
+                var (group, index) = Locate(list, name);
+                var cell = ((ITemplatedItemsList<Cell>)list.TemplatedItems).GetGroup(group)[index];
+                ((IMenuItemController)cell.ContextActions.Single(x => x.Text == action)).Activate();
+            });
         }
 
-        public static void Toolbar(Page page, string text) => ((IMenuItemController)page.ToolbarItems.Single(x => x.Text == text)).Activate();
+        public static void Toolbar(Page page, string text) => OnMain(() => ((IMenuItemController)page.ToolbarItems.Single(x => x.Text == text)).Activate());
 
         private static (int, int) Locate(ListView list, string name)
         {

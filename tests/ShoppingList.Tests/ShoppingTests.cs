@@ -11,7 +11,7 @@ namespace ShoppingList.Tests
     {
         private static string[] ShoppingRows(RunningApp app) => Rows(List(app.ShoppingView));
 
-        private static string Stats(RunningApp app) => Find<Label>(app.ShoppingView).First().Text;
+        private static string Stats(RunningApp app) => OnMain(() => Find<Label>(app.ShoppingView).First().Text);
 
         [Fact]
         public void ChosenAndPurchasedItemsGroupByAisleUnderTheProgressLine()
@@ -66,12 +66,12 @@ namespace ShoppingList.Tests
         public async Task EditOpensTheEditPageAndRemoveTakesTheItemOffTheList()
         {
             var app = Start(Data("'n':'Milk','a':'4','co':" + Day(0), "'n':'Tea','po':" + Day(0)));
-            app.Shell.CurrentPage = app.ShoppingTab;
+            OnMain(() => app.Shell.CurrentPage = app.ShoppingTab);
 
             ContextAction(List(app.ShoppingView), "Milk", "Edit");
             var edit = (EditItemViewModel)app.ShoppingTab.CurrentPage.BindingContext;
-            edit.Aisle = "5";
-            await app.ShoppingTab.PopAsync();
+            OnMain(() => edit.Aisle = "5");
+            await OnMain(() => app.ShoppingTab.PopAsync());
             ContextAction(List(app.ShoppingView), "Tea", "Remove");
 
             Assert.Equal(new[] { "5: Milk" }, ShoppingRows(app));

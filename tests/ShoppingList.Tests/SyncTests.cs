@@ -115,7 +115,7 @@ namespace ShoppingList.Tests
             await other.NextPush();
             RunningApp.Eventually(() => RunningApp.Rows(RunningApp.List(app.ShoppingView)).SequenceEqual(new[] { "3: Bread" }));
 
-            app.App.SendResume();
+            RunningApp.OnMain(app.App.SendResume);
 
             Assert.Empty(RunningApp.Rows(RunningApp.List(app.ShoppingView)));
             Assert.Equal(0, (await other.NextPush()).UpdatedItems.Single().PurchasedOn);
