@@ -27,7 +27,7 @@ namespace ShoppingList.Tests
         [Fact]
         public void ItemsGroupByCategoryAndTheStarShowsEveryItem()
         {
-            var app = Start(Data("'n':'Milk','c':'Dairy','f':true", "'n':'Cheese','c':'Dairy'", "'n':'Bread','c':'Bakery','co':" + Day(0), "'n':'Tea'"));
+            var app = Start(Data("'n':'Milk','c':'Dairy','f':true", "'n':'Cheese','c':'dairy'", "'n':'Bread','c':'Bakery','co':" + Day(0), "'n':'Tea'"));
             var star = Find<Label>(app.KitchenView).Single(x => x.GestureRecognizers.Count > 0);
 
             Assert.Equal(new[] { "Bakery: Bread", "Dairy: Milk" }, KitchenRows(app));

@@ -89,7 +89,7 @@ namespace ShoppingList.Presentation.Pages
 
 			var shoppingItems = this.shoppingItemManager.GetItems();
 			// Suggestions come from every stored item: blanks dropped, duplicates removed, natural
-			// order ignoring case, so "Aisle 2" sorts before "Aisle 10".
+			// order ignoring case, so aisle "2" sorts before aisle "10".
 			Categories = shoppingItems.Select(x => x.Category).Where(x => !string.IsNullOrWhiteSpace(x)).Distinct().OrderBy(x => x, NaturalSortComparer.CurrentCultureIgnoreCase).ToList();
 			Aisles = shoppingItems.Select(x => x.Aisle).Where(x => !string.IsNullOrWhiteSpace(x)).Distinct().OrderBy(x => x, NaturalSortComparer.CurrentCultureIgnoreCase).ToList();
 		}

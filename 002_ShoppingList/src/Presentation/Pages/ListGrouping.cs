@@ -41,8 +41,9 @@ namespace ShoppingList.Presentation.Pages
 
         public override int GetHashCode()
         {
-            // Hashing uses the name's own case-sensitive hash while equality ignores case.
-            return IsOneOff ? IsOneOff.GetHashCode() : (Name?.GetHashCode() ?? 0);
+            // Hashing ignores case, as equality does, so names that differ only in case group
+            // together.
+            return IsOneOff ? IsOneOff.GetHashCode() : (Name == null ? 0 : System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(Name));
         }
 
         public int CompareTo(ListGrouping other)
