@@ -39,19 +39,3 @@ namespace ShoppingList.Tests
         }
     }
 }
-
-namespace ShoppingList.Tests.ViewModels
-{
-    public class SampleViewModel { }
-
-    public class MissingViewModel { }
-
-    public class NotAnElementViewModel { }
-}
-
-namespace ShoppingList.Tests.Views
-{
-    public class SampleView : ContentView { }
-
-    public class NotAnElementView { }
-}

@@ -1,0 +1,6 @@
+namespace ShoppingList.Tests.ViewModels
+{
+    public class MissingViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ShoppingList.Tests.Views
+{
+    public class NotAnElementView
+    {
+    }
+}

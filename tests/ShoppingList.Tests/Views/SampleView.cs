@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace ShoppingList.Tests.Views
+{
+    public class SampleView : ContentView
+    {
+    }
+}
