@@ -8,9 +8,8 @@ namespace PhonePlatform
     /// <summary>
     /// Plain stand-in for a phone platform under Xamarin.Forms: it renders nothing. Its UI thread
     /// is MainThread; Init gives Xamarin.Forms its platform services and answers alerts at the
-    /// console; Show, called on the main thread, gives the main
-    /// page the lifecycle a renderer would: it appears, a page pushed on a NavigationPage appears,
-    /// and a popped one disappears.
+    /// console; Show, called on the main thread, gives the main page the lifecycle a renderer
+    /// would: it appears, a page pushed on a NavigationPage appears, and a popped one disappears.
     /// </summary>
     public static class Platform
     {
