@@ -10,11 +10,11 @@ namespace ShoppingList.Tests
     {
         private readonly List<object> accepted = new List<object>();
 
-        public void Accept(ConnectMessage msg) => accepted.Add(msg);
+        void IMessageVisitor.Accept(ConnectMessage msg) => accepted.Add(msg);
 
-        public void Accept(UpdatesMessage msg) => accepted.Add(msg);
+        void IMessageVisitor.Accept(UpdatesMessage msg) => accepted.Add(msg);
 
-        public void Accept(UpdatesPushMessage msg) => accepted.Add(msg);
+        void IMessageVisitor.Accept(UpdatesPushMessage msg) => accepted.Add(msg);
 
         private static Message OverTheWire(Message message) => JsonConvert.DeserializeObject<Message>(JsonConvert.SerializeObject(message));
 

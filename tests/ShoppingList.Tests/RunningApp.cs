@@ -26,6 +26,15 @@ namespace ShoppingList.Tests
 
         private readonly StringWriter shown = new StringWriter();
 
+        static RunningApp()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                if (Directory.Exists(DataFolder))
+                    Directory.Delete(DataFolder, true);
+            };
+        }
+
         public App App { get; }
         public ShellView Shell => (ShellView)App.MainPage;
         public NavigationPage KitchenTab => (NavigationPage)Shell.Children[0];
