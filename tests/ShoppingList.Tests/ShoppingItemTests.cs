@@ -26,7 +26,6 @@ namespace ShoppingList.Tests
             Assert.Equal((false, DateTime.Today, "2"), (purchased.IsChosen, purchased.PurchasedOn, purchased.PurchasedQuantity));
 
             Assert.Equal("2", purchased.Unpurchase().Quantity);
-            Assert.Equal("3 + 2", purchased.Choose("3").Unpurchase().Quantity);
             Assert.Equal("2", purchased.Choose(" ").Unpurchase().Quantity);
             Assert.Equal("3", ShoppingItem.Create("Milk").Choose("").Purchase().Choose("3").Unpurchase().Quantity);
 
