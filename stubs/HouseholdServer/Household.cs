@@ -30,8 +30,7 @@ namespace HouseholdServer
             lock (sync)
             {
                 connections.Add(connection);
-                var synced = msg.Nonce == nonce;
-                var seenVersion = synced ? msg.LastVersion : 0;
+                var seenVersion = msg.Nonce == nonce ? msg.LastVersion : 0;
 
                 var brought = (msg.Items ?? new List<ShoppingItemMessage>())
                     .Where(x => items.TryGetValue(x.Id, out var stored)
@@ -42,13 +41,9 @@ namespace HouseholdServer
                     version++;
                 var taken = brought.Select(Apply).ToList();
 
-                connection.Send(new UpdatesPushMessage
-                {
-                    UpdatedItems = items.Values.Where(x => x.Version > seenVersion).Select(x => x.Item).ToList(),
-                    DeletedItems = deletedItems.Where(x => x.Value > seenVersion).Select(x => x.Key).ToList(),
-                    NewVersion = version,
-                    Nonce = nonce,
-                });
+                Push(new[] { connection },
+                    items.Values.Where(x => x.Version > seenVersion).Select(x => x.Item).ToList(),
+                    deletedItems.Where(x => x.Value > seenVersion).Select(x => x.Key).ToList());
 
                 if (taken.Count > 0)
                     Push(connections.Where(x => x != connection), taken, null);
