@@ -25,7 +25,10 @@ namespace HouseholdServer
             this.households = households;
         }
 
-        public async Task Run()
+        /// <summary>
+        /// Receives until the app closes or the server stops, which aborts the connection.
+        /// </summary>
+        public async Task Run(CancellationToken stopping)
         {
             var buffer = new byte[8192];
             var message = new MemoryStream();
@@ -33,7 +36,7 @@ namespace HouseholdServer
             {
                 while (true)
                 {
-                    var result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                    var result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), stopping);
                     if (result.MessageType == WebSocketMessageType.Close)
                     {
                         await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
@@ -49,6 +52,9 @@ namespace HouseholdServer
                 }
             }
             catch (WebSocketException)
+            {
+            }
+            catch (OperationCanceledException)
             {
             }
             finally

@@ -32,7 +32,7 @@ namespace HouseholdServer
 
                 using (var socket = await context.WebSockets.AcceptWebSocketAsync())
                 {
-                    await new HouseholdConnection(socket, households).Run();
+                    await new HouseholdConnection(socket, households).Run(app.Lifetime.ApplicationStopping);
                 }
             });
             return app;
