@@ -18,6 +18,7 @@ namespace ShoppingList
         private readonly CommsClient commsClient;
         private readonly ShoppingItemSynchronizer synchronizer;
         private bool isAwake;
+        private int sleepCount;
 
         public App(string serverAddress = "https://shoppinglist.example/ws")
         {
@@ -68,9 +69,10 @@ namespace ShoppingList
             // Cleared first; if the app resumes within ten minutes OnResume sets it again and the
             // connection is kept open.
             isAwake = false;
+            var sleep = ++sleepCount;
             await Task.Delay(TimeSpan.FromMinutes(10));
-            // Only closes if no resume happened during the ten-minute wait.
-            if (!isAwake)
+            // Only closes if no resume, and no later sleep, happened during the ten-minute wait.
+            if (!isAwake && sleep == sleepCount)
             {
                 commsClient.SetIsAppAwake(false);
             }

@@ -37,12 +37,12 @@ namespace ShoppingList
 
       InitializePhoneApplication();
 
+      NonLinearNavigationService.Instance.Initialize(RootFrame);
+
       // Show  visual profiling information during debug
       if (System.Diagnostics.Debugger.IsAttached)
       {
         Application.Current.Host.Settings.EnableFrameRateCounter = true;
-
-        NonLinearNavigationService.Instance.Initialize(RootFrame);
 
         // Prevent the screen from turning off while under the debugger by disabling
         // the application's idle detection.

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using ShoppingList.Presentation.Pages;
 using ShoppingList.Utils;
@@ -27,6 +29,17 @@ namespace ShoppingList.Tests
             Assert.True(new ListGrouping("a", true) == new ListGrouping("b", true));
             Assert.False(new ListGrouping("a", true).Equals(new ListGrouping("a", false)));
             Assert.False(new ListGrouping("a", false).Equals("a"));
+        }
+
+        [Fact]
+        public void AnInsertedItemGoesInOrderAfterThoseWithAnEqualKey()
+        {
+            var items = new ObservableCollection<Tuple<string, int>> { Tuple.Create("Bread", 1), Tuple.Create("Milk", 2), Tuple.Create("Tea", 3) };
+
+            items.InsertOrdered(Tuple.Create("Milk", 4), x => x.Item1);
+            items.InsertOrdered(Tuple.Create("Apple", 5), x => x.Item1);
+
+            Assert.Equal(new[] { 5, 1, 2, 4, 3 }, items.Select(x => x.Item2));
         }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -131,6 +133,32 @@ namespace ShoppingList.Tests
 
             RunningApp.Eventually(() => RunningApp.ConnectivityLine(app.ShoppingView) == "Disconnected");
             Assert.Equal("Disconnected", RunningApp.ConnectivityLine(app.KitchenView));
+        }
+
+        [Fact]
+        public async Task AWakeWhileARetryWaitsMakesNoSecondConnection()
+        {
+            await server.StopAsync(new CancellationTokenSource(100).Token);
+            StartApp(null, null);
+            Thread.Sleep(2500);
+            RunningApp.OnMain(app.App.SendResume);
+
+            // Takes connections and never answers, so each open that reaches it stays open.
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            try
+            {
+                RunningApp.Eventually(listener.Pending);
+                Thread.Sleep(1500);
+                var connections = new List<TcpClient>();
+                while (listener.Pending())
+                    connections.Add(listener.AcceptTcpClient());
+                Assert.Single(connections);
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }

@@ -105,7 +105,7 @@ namespace ShoppingList.Helpers
                     // list, so this query on a separate context can see it.
                     var shoppinglist = context.ShoppingLists.Where(x => x.ShoppingDate == ShopToday.ToShortDateString()).SingleOrDefault();
                     if (shoppinglist == null)
-                        getShoppingList(); //Calling again for safety reasons, to verify that a shoplist was created.
+                        return getShoppingList(); //Calling again for safety reasons, to verify that a shoplist was created.
                     else
                         return shoppinglist;
                 }

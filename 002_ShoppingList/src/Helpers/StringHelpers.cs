@@ -14,7 +14,7 @@ namespace ShoppingList.Helpers
             // The value must start with a letter, and one apostrophe, comma, period, hyphen or
             // space may sit between letters; "O'Neil" matches, while an empty string or "A1" does
             // not.
-            String pattern = "^[a-zA-Z]+(([\'\\,\\.\\- ][a-zA-Z ])?[a-zA-Z]*)*$";
+            String pattern = "^[a-zA-Z]([\'\\,\\.\\- ][a-zA-Z ]|[a-zA-Z])*$";
             var regExp = new Regex(pattern);
             return regExp.IsMatch(value);
         }

@@ -72,9 +72,9 @@ namespace ShoppingList.Utils
             return new ShoppingItemMessage
             {
                 Id = shoppingItem.Id,
-                Name = shoppingItem.Name,
-                Category = shoppingItem.Category,
-                Aisle = shoppingItem.Aisle,
+                Name = shoppingItem.Name.ToNull(),
+                Category = shoppingItem.Category.ToNull(),
+                Aisle = shoppingItem.Aisle.ToNull(),
                 ChosenOn = DateTimeToInt(shoppingItem.ChosenOn).ToNull(),
                 Quantity = shoppingItem.Quantity.ToNull(),
                 PromptForQuantity = shoppingItem.PromptForQuantity.ToNull(),

@@ -372,6 +372,7 @@ namespace ShoppingList.ViewModel
                     dataContext.ProductElements.InsertOnSubmit( CurrentProductElement );
                     dataContext.SubmitChanges();
                     this.ProductElements.Add( CurrentProductElement );
+                    this.CurrentProductElement = new ProductElement();
                 }
                 // These run even when the guard above skipped saving, so the totals are refreshed
                 // either way.

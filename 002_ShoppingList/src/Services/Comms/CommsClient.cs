@@ -37,6 +37,8 @@ namespace ShoppingList.Services.Comms
         private readonly string host;
         private int retryCount;
         private bool isAppAwake;
+        private bool isOpening;
+        private bool isRetryWaiting;
 
         public event EventHandler<CommsClientIsConnectedChangedEventArgs> IsConnectedChanged;
 
@@ -76,8 +78,9 @@ namespace ShoppingList.Services.Comms
 
         private void ConnectIfAppropriate()
         {
-            if (!IsConnected && isAppAwake)
+            if (!IsConnected && !isOpening && isAppAwake)
             {
+                isOpening = true;
                 connection.Open(host);
             }
         }
@@ -96,10 +99,12 @@ namespace ShoppingList.Services.Comms
         public void Send(string message) => connection.Send(message);
 
         /// <summary>
-        /// Runs on every close or error, even when the state does not change.
+        /// Runs on every close or error, even when the state does not change; one retry waits at a
+        /// time, however many close and error events a failure raises.
         /// </summary>
         private async void UpdateIsConnected(bool isOpen)
         {
+            isOpening = false;
             if (IsConnected != isOpen)
             {
                 IsConnected = isOpen;
@@ -108,6 +113,9 @@ namespace ShoppingList.Services.Comms
 
             if (!isOpen)
             {
+                if (isRetryWaiting)
+                    return;
+                isRetryWaiting = true;
                 // The first nine failures retry after one second, then every ten seconds until a
                 // successful open resets the count.
                 retryCount++;
@@ -119,7 +127,9 @@ namespace ShoppingList.Services.Comms
                 {
                     await Task.Delay(10000);
                 }
-                // Reconnects only if still disconnected and awake, checked after the delay.
+                isRetryWaiting = false;
+                // Reconnects only if still disconnected, not already opening and awake, checked
+                // after the delay.
                 ConnectIfAppropriate();
             }
             else
