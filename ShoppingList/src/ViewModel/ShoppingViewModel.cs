@@ -437,9 +437,9 @@ namespace ShoppingList.ViewModel
         /// </summary>
         public void CalculateTotalCost()
             {
-            // ToList loads every list into memory, so GetSl runs as a plain delegate rather than
+            // ToList loads every list into memory, so IsCurrentShoppingList runs as a plain delegate rather than
             // being translated to SQL.
-            var shoppingListsForCalculate = this.dataContext.ShoppingLists.ToList().Where( GetSl );
+            var shoppingListsForCalculate = this.dataContext.ShoppingLists.ToList().Where( IsCurrentShoppingList );
             // Reset first so a list with no products shows 0; if no list matches the current id,
             // Total stays 0.
             this.Total = 0;
@@ -464,7 +464,7 @@ namespace ShoppingList.ViewModel
                         }
                     }
 
-                // Only one list passes GetSl, so this assignment happens at most once.
+                // Only one list passes IsCurrentShoppingList, so this assignment happens at most once.
                 this.Total = currentTotalElements;
                 }
             }
@@ -473,7 +473,7 @@ namespace ShoppingList.ViewModel
 
         #region private
 
-        private bool GetSl( ShoppingListEntities.ShoppingList x )
+        private bool IsCurrentShoppingList( ShoppingListEntities.ShoppingList x )
             {
             return x.ShoppingListId == this.currentShoppingList.ShoppingListId;
             }

@@ -184,14 +184,14 @@ namespace ShoppingList.Presentation.Pages
 			foreach (var category in Items)
 			{
 				// Find existing item
-				foreach (var temp in category)
+				foreach (var itemViewModel in category)
 				{
-					if (temp.ShoppingItem.Id == item.Id)
+					if (itemViewModel.ShoppingItem.Id == item.Id)
 					{
 						// if the grouping changed, remove the item from this grouping
 						if (grouping != category.Group)
 						{
-							category.Remove(temp);
+							category.Remove(itemViewModel);
 
 							if (category.Count == 0)
 								Items.Remove(category);
@@ -199,7 +199,7 @@ namespace ShoppingList.Presentation.Pages
 							AddShoppingItem(item);
 						}
 						else
-							temp.Update(item);
+							itemViewModel.Update(item);
 
 						// Skipped when the category was just removed as empty.
 						if (category.Count > 0)
@@ -221,12 +221,12 @@ namespace ShoppingList.Presentation.Pages
 			foreach (var category in Items)
 			{
 				// Find the existing item
-				foreach (var temp in category)
+				foreach (var itemViewModel in category)
 				{
-					if (temp.ShoppingItem.Id == item.Id)
+					if (itemViewModel.ShoppingItem.Id == item.Id)
 					{
 						// Remove item from list
-						category.Remove(temp);
+						category.Remove(itemViewModel);
 
 						// remove the category if it's empty
 						if (category.Count == 0)

@@ -11,7 +11,7 @@ namespace ShoppingList.Presentation.Pages
         private readonly Func<ShoppingItem, bool> isSelectedSelector;
         private readonly Func<ShoppingItem, string> quantitySelector;
 
-        private string _displayName;
+        private string _nameWithQuantity;
         private string _name;
         private bool _isSelected;
         private bool _isFavourite;
@@ -19,8 +19,8 @@ namespace ShoppingList.Presentation.Pages
         public ShoppingItem ShoppingItem { get; private set; }
         public string NameWithQuantity
         {
-            get { return _displayName; }
-            private set { SetAndNotify(ref _displayName, value, nameof(NameWithQuantity)); }
+            get { return _nameWithQuantity; }
+            private set { SetAndNotify(ref _nameWithQuantity, value, nameof(NameWithQuantity)); }
         }
 
         public string Name

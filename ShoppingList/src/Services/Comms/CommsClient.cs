@@ -89,12 +89,12 @@ namespace ShoppingList.Services.Comms
 
         void Closed() => Invoke(_ => UpdateIsConnected(false), null);
 
-        void Error(string obj) => Invoke(_ => UpdateIsConnected(false), null);
+        void Error(string error) => Invoke(_ => UpdateIsConnected(false), null);
 
         /// <summary>
         /// The message text is passed through the callback state so it reaches the posted handler.
         /// </summary>
-        void Message(string obj) => Invoke(_ => MessageReceived?.Invoke(this, new MessageReceivedEventArgs((string)_)), obj);
+        void Message(string message) => Invoke(_ => MessageReceived?.Invoke(this, new MessageReceivedEventArgs((string)_)), message);
 
         public void Send(string message) => connection.Send(message);
 

@@ -142,7 +142,7 @@ namespace ShoppingList.Services.Comms
             {
                 SendMessage(Message.Create(new UpdatesMessage
                 {
-                    UpdatedItems = e.EditedItems.Select(x => x.Item2.ToShoppingItemMessageFromDelta(x.Item1)).ToList(),
+                    UpdatedItems = e.EditedItems.Select(x => x.NewItem.ToShoppingItemMessageFromDelta(x.OldItem)).ToList(),
                     DeletedItems = e.DeletedItems.Select(x => x.Id).ToList(),
                 }));
             }
