@@ -73,7 +73,7 @@ namespace ShoppingList.Domain
                     x.IsPurchased && (!onlyIfOld || x.PurchasedOn != clearingDate))
                 .ToList();
 
-            var editedItems = new List<(ShoppingItem OldItem, ShoppingItem NewItem)> { };
+            var editedItems = new List<(ShoppingItem OldItem, ShoppingItem NewItem)>();
 
             var deletedItems = new List<ShoppingItem>();
 

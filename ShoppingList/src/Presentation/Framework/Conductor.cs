@@ -21,8 +21,8 @@ namespace ShoppingList.Presentation.Framework
                 if (EqualityComparer<T>.Default.Equals(_activeItem, value))
                     return;
 
-                if (_activeItem is IDisposable)
-                    ((IDisposable)_activeItem).Dispose();
+                if (_activeItem is IDisposable disposable)
+                    disposable.Dispose();
 
                 _activeItem = value;
             }

@@ -191,8 +191,8 @@ namespace ShoppingList.Presentation.Framework
             if (view != null)
                 view.BindingContext = viewModel;
 
-            if (viewModel is IViewAware)
-                ((IViewAware)viewModel).AttachView(view);
+            if (viewModel is IViewAware viewAware)
+                viewAware.AttachView(view);
         }
     }
 

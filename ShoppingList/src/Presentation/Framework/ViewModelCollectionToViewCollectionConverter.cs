@@ -17,9 +17,9 @@ namespace ShoppingList.Presentation.Framework
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Anything that is not a sequence of objects yields null.
-            if (!(value is IEnumerable<object>)) return null;
+            if (!(value is IEnumerable<object> models)) return null;
 
-            return ((IEnumerable<object>)value).Select(x =>
+            return models.Select(x =>
             {
                 // Every model must resolve to a Page or the cast throws. Each page is wrapped in a
                 // NavigationPage, and the title is copied so the wrapper shows it. ToList builds

@@ -22,11 +22,7 @@ namespace ShoppingList.Presentation.Pages
 
         public override bool Equals(object obj)
         {
-            // A null or non-ListGrouping object falls back to a default grouping, but the type
-            // check below still makes the result false.
-            var grouping = obj as ListGrouping? ?? new ListGrouping();
-
-            return obj is ListGrouping && Equals(grouping);
+            return obj is ListGrouping grouping && Equals(grouping);
         }
 
         public static bool operator ==(ListGrouping left, ListGrouping right)
